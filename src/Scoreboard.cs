@@ -56,19 +56,19 @@ public class Scoreboard : MonoBehaviour {
         sort(afinitiesList);
 
         // IDs split on '_' into the two player tags; for example, "P1_P3" gives "P1" and "P3".
-        _lbl_px_friends_tl.text = afinitiesList[0].ID.Split('_')[0];
-        _lbl_px_friends_tr.text = afinitiesList[0].ID.Split('_')[1];
-        _lbl_px_friends_ml.text = afinitiesList[1].ID.Split('_')[0];
-        _lbl_px_friends_mr.text = afinitiesList[1].ID.Split('_')[1];
-        _lbl_px_friends_bl.text = afinitiesList[2].ID.Split('_')[0]; 
-        _lbl_px_friends_br.text = afinitiesList[2].ID.Split('_')[1];
+        _lbl_px_friends_tl.text = afinitiesList[5].ID.Split('_')[0];
+        _lbl_px_friends_tr.text = afinitiesList[5].ID.Split('_')[1];
+        _lbl_px_friends_ml.text = afinitiesList[4].ID.Split('_')[0];
+        _lbl_px_friends_mr.text = afinitiesList[4].ID.Split('_')[1];
+        _lbl_px_friends_bl.text = afinitiesList[3].ID.Split('_')[0]; 
+        _lbl_px_friends_br.text = afinitiesList[3].ID.Split('_')[1];
         
-        _lbl_px_ennemies_tl.text = afinitiesList[3].ID.Split('_')[0];
-        _lbl_px_ennemies_tr.text = afinitiesList[3].ID.Split('_')[1];
-        _lbl_px_ennemies_ml.text = afinitiesList[4].ID.Split('_')[0];
-        _lbl_px_ennemies_mr.text = afinitiesList[4].ID.Split('_')[1];
-        _lbl_px_ennemies_bl.text = afinitiesList[5].ID.Split('_')[0];
-        _lbl_px_ennemies_br.text = afinitiesList[5].ID.Split('_')[1];
+        _lbl_px_ennemies_tl.text = afinitiesList[0].ID.Split('_')[0];
+        _lbl_px_ennemies_tr.text = afinitiesList[0].ID.Split('_')[1];
+        _lbl_px_ennemies_ml.text = afinitiesList[1].ID.Split('_')[0];
+        _lbl_px_ennemies_mr.text = afinitiesList[1].ID.Split('_')[1];
+        _lbl_px_ennemies_bl.text = afinitiesList[2].ID.Split('_')[0];
+        _lbl_px_ennemies_br.text = afinitiesList[2].ID.Split('_')[1];
 
         StartCoroutine("evaluateAndDisplayPercent");
     }
