@@ -167,10 +167,9 @@ public class Game : MonoBehaviour {
     /// </summary>
     public IEnumerator setRandomImageOnSprite(UISprite sprite)
     {
-        System.Random rng = new System.Random();
-        // Next(1, 92) yields 1 to 91. A taken index steps upward and wraps from 92 back to 1, so
+        // Range(1, 92) yields 1 to 91. A taken index steps upward and wraps from 92 back to 1, so
         // 92 is reached only by stepping.
-        int rand = rng.Next(1, 92);
+        int rand = UnityEngine.Random.Range(1, 92);
 
         // This loop ends only while a free index remains.
         while (_imageIndexHash.Contains(rand))
