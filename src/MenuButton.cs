@@ -70,8 +70,8 @@ public class MenuButton : MonoBehaviour {
             deactivateAllColliders();
             UIPanel mainPanel = GameObject.Find("Main_Panel").GetComponent(typeof(UIPanel)) as UIPanel;
             StartCoroutine(Utility.fadeUIPanel(mainPanel, 1, 0, 0.5f, Utility.EaseType.None));
-            UIPanel Tutorial1Panel = GameObject.Find("Round_Panel").GetComponent(typeof(UIPanel)) as UIPanel;
-            StartCoroutine(Utility.fadeUIPanel(Tutorial1Panel, 0, 1, 0.5f, Utility.EaseType.None));
+            UIPanel roundPanel = GameObject.Find("Round_Panel").GetComponent(typeof(UIPanel)) as UIPanel;
+            StartCoroutine(Utility.fadeUIPanel(roundPanel, 0, 1, 0.5f, Utility.EaseType.None));
             // The round-count buttons are enabled at once, unlike the others, which wait out the
             // 0.5 second fade.
             btnTenCollider.enabled = true;
@@ -96,10 +96,10 @@ public class MenuButton : MonoBehaviour {
         else if (gameObject.name == "btn_Back")
         {
             deactivateAllColliders();
-            UIPanel creditsPanelWidget = GameObject.Find("Main_Panel").GetComponent(typeof(UIPanel)) as UIPanel;
-            StartCoroutine(Utility.fadeUIPanel(creditsPanelWidget, 0, 1, 0.5f, Utility.EaseType.None));
-            UIPanel mainPanelWidget = GameObject.Find("Credits_Panel").GetComponent(typeof(UIPanel)) as UIPanel;
-            StartCoroutine(Utility.fadeUIPanel(mainPanelWidget, 1, 0, 0.5f, Utility.EaseType.None));
+            UIPanel mainPanelWidget = GameObject.Find("Main_Panel").GetComponent(typeof(UIPanel)) as UIPanel;
+            StartCoroutine(Utility.fadeUIPanel(mainPanelWidget, 0, 1, 0.5f, Utility.EaseType.None));
+            UIPanel creditsPanelWidget = GameObject.Find("Credits_Panel").GetComponent(typeof(UIPanel)) as UIPanel;
+            StartCoroutine(Utility.fadeUIPanel(creditsPanelWidget, 1, 0, 0.5f, Utility.EaseType.None));
             yield return new WaitForSeconds(0.5f);
             btnCredisCollider.enabled = true;
             btnPlayCollider.enabled = true;
