@@ -231,7 +231,7 @@ public class Game : MonoBehaviour {
     /// <summary>
     /// Each matching pair raises both directions of its affinity and restarts its link fade from
     /// the current alpha with the ratio of matches to RoundNumber. For example, 2 matches over 5
-    /// rounds gives 0.4. The local named duration holds that ratio.
+    /// rounds gives 0.4.
     /// </summary>
     public void evaluateAfinities(int Player1Choice, int Player2Choice, int Player3Choice, int Player4Choice)
     {
@@ -240,43 +240,43 @@ public class Game : MonoBehaviour {
             GlobalVar.Instance.P1AfinityToP2++;
             GlobalVar.Instance.P2AfinityToP1++;
             // The cast avoids integer division, which would give 0 until every round matched.
-            float duration = (float)GlobalVar.Instance.P1AfinityToP2 / GlobalVar.Instance.RoundNumber;
-            StartCoroutine(Utility.fadeUI2DSprite(_linkTopLeft, _linkTopLeft.alpha, duration, 1, Utility.EaseType.None));
+            float targetAlpha = (float)GlobalVar.Instance.P1AfinityToP2 / GlobalVar.Instance.RoundNumber;
+            StartCoroutine(Utility.fadeUI2DSprite(_linkTopLeft, _linkTopLeft.alpha, targetAlpha, 1, Utility.EaseType.None));
         }
         if (Player1Choice == Player3Choice)
         {
             GlobalVar.Instance.P1AfinityToP3++;
             GlobalVar.Instance.P3AfinityToP1++;
-            float duration = (float)GlobalVar.Instance.P1AfinityToP3 / GlobalVar.Instance.RoundNumber;
-            StartCoroutine(Utility.fadeUI2DSprite(_linkMidHor, _linkMidHor.alpha, duration, 1, Utility.EaseType.None));
+            float targetAlpha = (float)GlobalVar.Instance.P1AfinityToP3 / GlobalVar.Instance.RoundNumber;
+            StartCoroutine(Utility.fadeUI2DSprite(_linkMidHor, _linkMidHor.alpha, targetAlpha, 1, Utility.EaseType.None));
         }
         if (Player1Choice == Player4Choice)
         {
             GlobalVar.Instance.P1AfinityToP4++;
             GlobalVar.Instance.P4AfinityToP1++;
-            float duration = (float)GlobalVar.Instance.P1AfinityToP4 / GlobalVar.Instance.RoundNumber;
-            StartCoroutine(Utility.fadeUI2DSprite(_linkBotLeft, _linkBotLeft.alpha, duration, 1, Utility.EaseType.None));
+            float targetAlpha = (float)GlobalVar.Instance.P1AfinityToP4 / GlobalVar.Instance.RoundNumber;
+            StartCoroutine(Utility.fadeUI2DSprite(_linkBotLeft, _linkBotLeft.alpha, targetAlpha, 1, Utility.EaseType.None));
         }
         if (Player2Choice == Player3Choice)
         {
             GlobalVar.Instance.P2AfinityToP3++;
             GlobalVar.Instance.P3AfinityToP2++;
-            float duration = (float)GlobalVar.Instance.P2AfinityToP3 / GlobalVar.Instance.RoundNumber;
-            StartCoroutine(Utility.fadeUI2DSprite(_linkTopRight, _linkTopRight.alpha, duration, 1, Utility.EaseType.None));
+            float targetAlpha = (float)GlobalVar.Instance.P2AfinityToP3 / GlobalVar.Instance.RoundNumber;
+            StartCoroutine(Utility.fadeUI2DSprite(_linkTopRight, _linkTopRight.alpha, targetAlpha, 1, Utility.EaseType.None));
         }
         if (Player2Choice == Player4Choice)
         {
             GlobalVar.Instance.P2AfinityToP4++;
             GlobalVar.Instance.P4AfinityToP2++;
-            float duration = (float)GlobalVar.Instance.P2AfinityToP4 / GlobalVar.Instance.RoundNumber;
-            StartCoroutine(Utility.fadeUI2DSprite(_linkMidVert, _linkMidVert.alpha, duration, 1, Utility.EaseType.None));
+            float targetAlpha = (float)GlobalVar.Instance.P2AfinityToP4 / GlobalVar.Instance.RoundNumber;
+            StartCoroutine(Utility.fadeUI2DSprite(_linkMidVert, _linkMidVert.alpha, targetAlpha, 1, Utility.EaseType.None));
         }
         if (Player3Choice == Player4Choice)
         {
             GlobalVar.Instance.P3AfinityToP4++;
             GlobalVar.Instance.P4AfinityToP3++;
-            float duration = (float)GlobalVar.Instance.P3AfinityToP4 / GlobalVar.Instance.RoundNumber;
-            StartCoroutine(Utility.fadeUI2DSprite(_linkBotRight, _linkBotRight.alpha, duration, 1, Utility.EaseType.None));
+            float targetAlpha = (float)GlobalVar.Instance.P3AfinityToP4 / GlobalVar.Instance.RoundNumber;
+            StartCoroutine(Utility.fadeUI2DSprite(_linkBotRight, _linkBotRight.alpha, targetAlpha, 1, Utility.EaseType.None));
         }
     }
 }
