@@ -86,12 +86,12 @@ public class Scoreboard : MonoBehaviour {
     {
         // afinityCount is a float, so this divides as float. With an int it would give 0 unless
         // every round matched.
-        float buf1 = afinitiesList[0].afinityCount / GlobalVar.Instance.RoundNumber;
-        float buf2 = afinitiesList[1].afinityCount / GlobalVar.Instance.RoundNumber;
-        float buf3 = afinitiesList[2].afinityCount / GlobalVar.Instance.RoundNumber;
-        float buf4 = afinitiesList[3].afinityCount / GlobalVar.Instance.RoundNumber;
-        float buf5 = afinitiesList[4].afinityCount / GlobalVar.Instance.RoundNumber;
-        float buf6 = afinitiesList[5].afinityCount / GlobalVar.Instance.RoundNumber;
+        float ennemiesTopRatio = afinitiesList[0].afinityCount / GlobalVar.Instance.RoundNumber;
+        float ennemiesMidRatio = afinitiesList[1].afinityCount / GlobalVar.Instance.RoundNumber;
+        float ennemiesBotRatio = afinitiesList[2].afinityCount / GlobalVar.Instance.RoundNumber;
+        float friendsBotRatio = afinitiesList[3].afinityCount / GlobalVar.Instance.RoundNumber;
+        float friendsMidRatio = afinitiesList[4].afinityCount / GlobalVar.Instance.RoundNumber;
+        float friendsTopRatio = afinitiesList[5].afinityCount / GlobalVar.Instance.RoundNumber;
 
         float duration = 10f;
         float speed = 1f / duration;
@@ -103,26 +103,26 @@ public class Scoreboard : MonoBehaviour {
         // frame.
         while (t < endValue)
         {
-            _lbl_percent_friends_top.text = ((int)Mathf.Lerp(0, buf6 * 100, Utility.Ease(t, Utility.EaseType.InOut))) + "%";
-            _lbl_percent_friends_mid.text = ((int)Mathf.Lerp(0, buf5 * 100, Utility.Ease(t, Utility.EaseType.InOut))) + "%";
-            _lbl_percent_friends_bot.text = ((int)Mathf.Lerp(0, buf4 * 100, Utility.Ease(t, Utility.EaseType.InOut))) + "%";
+            _lbl_percent_friends_top.text = ((int)Mathf.Lerp(0, friendsTopRatio * 100, Utility.Ease(t, Utility.EaseType.InOut))) + "%";
+            _lbl_percent_friends_mid.text = ((int)Mathf.Lerp(0, friendsMidRatio * 100, Utility.Ease(t, Utility.EaseType.InOut))) + "%";
+            _lbl_percent_friends_bot.text = ((int)Mathf.Lerp(0, friendsBotRatio * 100, Utility.Ease(t, Utility.EaseType.InOut))) + "%";
 
-            _lbl_percent_ennemies_top.text = ((int)Mathf.Lerp(0, buf1 * 100, Utility.Ease(t, Utility.EaseType.InOut))) + "%";
-            _lbl_percent_ennemies_mid.text = ((int)Mathf.Lerp(0, buf2 * 100, Utility.Ease(t, Utility.EaseType.InOut))) + "%";
-            _lbl_percent_ennemies_bot.text = ((int)Mathf.Lerp(0, buf3 * 100, Utility.Ease(t, Utility.EaseType.InOut))) + "%";
+            _lbl_percent_ennemies_top.text = ((int)Mathf.Lerp(0, ennemiesTopRatio * 100, Utility.Ease(t, Utility.EaseType.InOut))) + "%";
+            _lbl_percent_ennemies_mid.text = ((int)Mathf.Lerp(0, ennemiesMidRatio * 100, Utility.Ease(t, Utility.EaseType.InOut))) + "%";
+            _lbl_percent_ennemies_bot.text = ((int)Mathf.Lerp(0, ennemiesBotRatio * 100, Utility.Ease(t, Utility.EaseType.InOut))) + "%";
 
             yield return 0;
             t += Time.deltaTime * speed;
         }
 
         // The loop exits before t reaches exactly 1, so the final values are written directly.
-        _lbl_percent_friends_top.text = ((int)(buf6 * 100)) + "%";
-        _lbl_percent_friends_mid.text = ((int)(buf5 * 100)) + "%";
-        _lbl_percent_friends_bot.text = ((int)(buf4 * 100)) + "%";
+        _lbl_percent_friends_top.text = ((int)(friendsTopRatio * 100)) + "%";
+        _lbl_percent_friends_mid.text = ((int)(friendsMidRatio * 100)) + "%";
+        _lbl_percent_friends_bot.text = ((int)(friendsBotRatio * 100)) + "%";
 
-        _lbl_percent_ennemies_top.text = ((int)(buf1 * 100)) + "%";
-        _lbl_percent_ennemies_mid.text = ((int)(buf2 * 100)) + "%";
-        _lbl_percent_ennemies_bot.text = ((int)(buf3 * 100)) + "%";
+        _lbl_percent_ennemies_top.text = ((int)(ennemiesTopRatio * 100)) + "%";
+        _lbl_percent_ennemies_mid.text = ((int)(ennemiesMidRatio * 100)) + "%";
+        _lbl_percent_ennemies_bot.text = ((int)(ennemiesBotRatio * 100)) + "%";
     }
 
     /// <summary>
